@@ -1,0 +1,27 @@
+using System;
+using Melteria.RequestsPortal.Localization;
+using Melteria.Shared.Common;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ApproveExtensionModal;
+
+/// <summary>
+/// Guarded by the ApproveExtension policy. Both ids bind from the query string; approval itself is
+/// not performed here.
+/// </summary>
+[Authorize("RequestsPortal.ApprovalRequest.ApproveExtension")]
+public class IndexModel : RequestsPortalPageModel
+{
+    [BindProperty(SupportsGet = true)]
+    public Guid ApprovalRequestId { get; set; }
+
+    [BindProperty(SupportsGet = true)]
+    public Guid ExtensionId { get; set; }
+
+    public void OnGet()
+    {
+        // ApprovalRequestId and ExtensionId are already set via BindProperty from query string
+    }
+}

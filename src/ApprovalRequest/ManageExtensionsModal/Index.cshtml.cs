@@ -1,0 +1,21 @@
+using System;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ManageExtensionsModal;
+
+/// <summary>
+/// Uses the base ApprovalRequest policy, the same one the menu entry requires, so anyone who sees
+/// the list can open this modal.
+/// </summary>
+[Authorize("RequestsPortal.ApprovalRequest")]
+public class IndexModel : RequestsPortalPageModel
+{
+    [BindProperty(SupportsGet = true)]
+    public Guid ApprovalRequestId { get; set; }
+
+    public void OnGet()
+    {
+        // ApprovalRequestId is already set via BindProperty from query string
+    }
+}

@@ -1,0 +1,21 @@
+using Melteria.RequestsPortal.Localization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Localization;
+using System;
+using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Modal;
+using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.RejectModal;
+
+/// <summary>
+/// Page model for the reject dialog; it only carries the request id, which the view writes into a
+/// hidden field for the page script to read.
+/// </summary>
+public class IndexModel : RequestsPortalPageModel
+{
+    /// <summary>
+    /// SupportsGet lets the id bind from the GET query string; without it a GET leaves Guid.Empty.
+    /// </summary>
+    [BindProperty(SupportsGet = true)]
+    public Guid ApprovalRequestId { get; set; }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using Melteria.RequestsPortal.Localization;
+using Melteria.Shared.Common;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.UnsuspendExtensionModal;
+
+/// <summary>
+/// Only users granted the UnsuspendExtension policy reach this modal. The page itself performs no
+/// action; it only carries both ids to the view.
+/// </summary>
+[Authorize("RequestsPortal.ApprovalRequest.UnsuspendExtension")]
+public class IndexModel : RequestsPortalPageModel
+{
+    [BindProperty(SupportsGet = true)]
+    public Guid ApprovalRequestId { get; set; }
+
+    [BindProperty(SupportsGet = true)]
+    public Guid ExtensionId { get; set; }
+
+    public void OnGet()
+    {
+        // ApprovalRequestId and ExtensionId are already set via BindProperty from query string
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Text.Encodings.Web;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.RazorPages;
+using Melteria.RequestsPortal.Web.Clients;
+using IUserManagementApiClient = Melteria.RequestsPortal.Web.Clients.IUserManagementApiClient;
+using Microsoft.AspNetCore.Http;
+using System.ComponentModel.DataAnnotations;
+using Microsoft.Extensions.Localization;
+using Melteria.RequestsPortal.Localization;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ViewAuditLogModal
+{
+    /// <summary>
+    /// Page model for the audit history dialog; requires a signed-in user and renders only the
+    /// modal shell.
+    /// </summary>
+    [Authorize]
+    public class IndexModel : PageModel
+    {
+        /// <summary>
+        /// Echoed into a hidden input; Guid.Empty when not supplied.
+        /// </summary>
+        [BindProperty]
+        public Guid ApprovalRequestId { get; set; }
+        
+        public IndexModel()
+        {
+        }
+
+        /// <summary>
+        /// No server-side loading; timeline, empty and loading states are filled in client-side.
+        /// </summary>
+        public void OnGet()
+        {
+        }
+    }
+}

@@ -1,0 +1,138 @@
+using AbpExt.FileManagement.Files;
+using Melteria.Masterdata.Branch;
+using Melteria.Masterdata.LocalUser;
+using Melteria.Masterdata.PagedResultToSelectTwo;
+using Melteria.Masterdata.RequestPortal;
+using Melteria.RequestsPortal.Requests;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.CreateEditModal;
+
+public class IndexModel : RequestsPortalPageModel
+{
+    private readonly IBranchAppService BranchAppService;
+    private readonly ILocalUserLookupAppService LocalUserLookupAppService;
+    private readonly IRequestAppService RequestAppService;
+    private readonly IRequestTypeAppService _requestTypeAppService;
+
+
+    [BindProperty(SupportsGet = true)]
+    public Guid Id { get; set; }
+
+    [BindProperty]
+    public RequestDto RequestDto{ get; set; }
+
+    public List<SelectListItem> BranchesList { get; set; } = new();
+    public List<SelectListItem> RequesterList { get; set; } = new();
+    public string FileName { get; set; }
+
+    public Guid? FileId { get; set; }
+    public List<SelectListItem> RequestTypeHandlers { get; set; } = new();
+    public List<SelectListItem> Handlers { get; set; } = new();
+
+    public CreateUpdateRequestDto createUpdateRequestDto = new CreateUpdateRequestDto();
+    public IndexModel(
+        IRequestAppService requestAppService,
+        IBranchAppService branchAppService,
+        ILocalUserLookupAppService localUserLookupAppService,
+		IRequestTypeAppService requestTypeAppService)
+    {
+        BranchAppService = branchAppService;
+        LocalUserLookupAppService = localUserLookupAppService;
+        RequestAppService = requestAppService;
+        _requestTypeAppService = requestTypeAppService;
+    }
+
+    /// <summary>
+    /// Fills the branch, requester and request-type lists for a new request; when Id is set, it
+    /// rebuilds them with the stored request's choices marked as selected.
+    /// </summary>
+    public async Task OnGetAsync()
+    {
+        var BranchResult = await BranchAppService.GetBranchesSelectTwoListAsync();
+        var branches = BranchResult.Value;
+
+        BranchesList = branches
+            .Select(x => new SelectListItem
+            {
+                Value = x.Id.ToString(),
+                Text = x.Text,
+            })
+            .ToList();
+
+        var result = await LocalUserLookupAppService.GetLocalUsersSelectTwoListAsync();
+        var requesters = result.Value;
+
+        RequesterList = requesters
+        .Select(s => new SelectListItem
+        {
+            Value = s.Id.ToString(),
+            Text = s.Text,
+            
+        })
+        .ToList();
+
+        var result2 = await _requestTypeAppService.GetListAsync(new RequestTypeGetListDto());
+
+        RequestTypeHandlers = result2.Value.Items
+            .Select(x=>new SelectListItem
+            {
+               Text=x.Name, 
+               Value=x.Id.ToString()
+            }).ToList();
+
+        // Id binds from the query on GET, so the default Guid means a new request and nothing is
+        // loaded.
+        if (Id != default)
+        {
+            var requestDto = await RequestAppService.GetAsync(Id);
+            RequestDto = requestDto.Value;
+
+            // The lists are rebuilt rather than patched so that only the item matching the loaded
+            // request carries Selected.
+            RequesterList = requesters
+                .Select(s => new SelectListItem
+                {
+                    Value = s.Id.ToString(),
+                    Text = s.Text,
+                    Selected = RequestDto != null && RequestDto.Requester.Id == s.Id
+                })
+                .ToList();
+
+
+			RequestTypeHandlers = result2.Value.Items
+     .Where(c => c.Id != RequestDto.Handlers?.FirstOrDefault()?.RequestId)
+     .Select(s => new SelectListItem
+     {
+         Text = s.Name,
+         Value = s.Id.ToString(),
+         Selected = RequestDto != null && s.Id == RequestDto.Handlers?.FirstOrDefault()?.RequestId
+     })
+     .ToList();
+
+
+            // Matches on Branch.Id, so a stored branch missing from the lookup leaves no item
+            // selected.
+            BranchesList = branches
+                  .Select(x => new SelectListItem
+                  {
+                      Value = x.Id.ToString(),
+                      Text = x.Text,
+                      Selected = RequestDto != null && RequestDto.Branch.Id == x.Id
+                  })
+                  .ToList();
+
+            if (RequestDto.AttachedFiles.Any())
+            {
+                // Only the first attachment is exposed to the form; any others are not shown here.
+                FileName = RequestDto?.AttachedFiles?.FirstOrDefault()?.Name;
+                FileId = RequestDto?.AttachedFiles?.FirstOrDefault()?.Id;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using AbpExt.FileManagement.Files;
+using Microsoft.AspNetCore.Mvc;
+using Melteria.RequestsPortal.Requests;
+using Melteria.RequestsPortal.RequestStatusHistory;
+using Melteria.RequestsPortal.WorkflowTransitions;
+using Melteria.RequestsPortal.WorkflowInstances;
+using Melteria.RequestsPortal.WorkflowRuns;
+using NUglify.Helpers;
+using System;
+using System.Security.AccessControl;
+
+namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ViewLog
+{
+    /// <summary>
+    /// Shows the log of the request whose id comes from the query string.
+    /// </summary>
+    public class IndexModel : RequestsPortalPageModel
+    {
+        /// <summary>
+        /// SupportsGet lets the id bind on a GET; a missing or malformed id leaves Guid.Empty.
+        /// </summary>
+        [BindProperty(SupportsGet = true)]
+        public Guid Id { get; set; }
+
+        public void OnGet() { }
+    }
+}
