@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.CreateEditModal;
 
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     private readonly IBranchAppService BranchAppService;
     private readonly ILocalUserLookupAppService LocalUserLookupAppService;

@@ -13,7 +13,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Logging;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
-using Volo.Abp.ObjectMapping;
 using Volo.Abp.Validation;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.Esclation

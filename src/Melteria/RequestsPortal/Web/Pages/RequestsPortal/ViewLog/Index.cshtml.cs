@@ -1,11 +1,6 @@
 using AbpExt.FileManagement.Files;
 using Microsoft.AspNetCore.Mvc;
 using Melteria.RequestsPortal.Requests;
-using Melteria.RequestsPortal.RequestStatusHistory;
-using Melteria.RequestsPortal.WorkflowTransitions;
-using Melteria.RequestsPortal.WorkflowInstances;
-using Melteria.RequestsPortal.WorkflowRuns;
-using NUglify.Helpers;
 using System;
 using System.Security.AccessControl;
 

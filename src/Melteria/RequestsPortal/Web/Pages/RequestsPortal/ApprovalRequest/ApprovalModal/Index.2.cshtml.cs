@@ -13,7 +13,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Appro
 /// Guarded by the Approve policy. The page model only exposes the request id to the modal view.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Approve")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }

@@ -11,23 +11,13 @@ using Melteria.RequestsPortal.Localization;
 using Melteria.RequestsPortal.Permissions;
 using Melteria.RequestsPortal.Web;
 using Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ApprovalModal;
-using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Form;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ApprovalModal
 {
     /// <summary>
     /// Page model for the approval dialog; the page sets Layout to null so only the modal markup is
     /// returned for the caller to insert.
     /// </summary>
-    public class IndexModel : PageModel
+    public partial class IndexModel
     {
-        /// <summary>
-        /// Written into a hidden input; when null the input's value is empty.
-        /// </summary>
-        public Guid? ApprovalRequestId { get; set; }
-
-        public void OnGet(Guid? approvalRequestId = null)
-        {
-            ApprovalRequestId = approvalRequestId;
-        }
     }
 }

@@ -12,7 +12,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Appro
 /// not performed here.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.ApproveExtension")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }

@@ -12,7 +12,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Cance
 /// Guid.Empty when absent.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.CancelExtension")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }

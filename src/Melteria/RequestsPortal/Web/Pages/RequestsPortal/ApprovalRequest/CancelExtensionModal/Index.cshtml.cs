@@ -17,18 +17,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Cance
     /// Page model for the cancel-extension dialog; with Layout null only the modal markup is
     /// rendered.
     /// </summary>
-    public class IndexModel : PageModel
+    public partial class IndexModel
     {
-        public Guid? ApprovalRequestId { get; set; }
-
-        public Guid? ExtensionId { get; set; }
-        /// <summary>
-        /// Either id may be null; the page still renders, leaving the matching hidden input empty.
-        /// </summary>
-        public void OnGet(Guid? approvalRequestId, Guid? extensionId)
-        {
-            ApprovalRequestId = approvalRequestId;
-            ExtensionId = extensionId;
-        }
     }
 }

@@ -14,11 +14,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Rejec
 /// request id to the view.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Reject")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
-    [BindProperty(SupportsGet = true)]
-    public Guid ApprovalRequestId { get; set; }
-
     public void OnGet()
     {
         // ApprovalRequestId is already set via BindProperty from query string

@@ -2,7 +2,6 @@ using Melteria.RequestsPortal.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using System;
-using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Modal;
 using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.RejectModal;
@@ -11,7 +10,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Rejec
 /// Page model for the reject dialog; it only carries the request id, which the view writes into a
 /// hidden field for the page script to read.
 /// </summary>
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     /// <summary>
     /// SupportsGet lets the id bind from the GET query string; without it a GET leaves Guid.Empty.

@@ -13,14 +13,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Suspe
 /// as Guid.Empty rather than failing.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.SuspendExtension")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
-    [BindProperty(SupportsGet = true)]
-    public Guid ApprovalRequestId { get; set; }
-
-    [BindProperty(SupportsGet = true)]
-    public Guid ExtensionId { get; set; }
-
     public void OnGet()
     {
         // ApprovalRequestId and ExtensionId are already set via BindProperty from query string

@@ -2,7 +2,6 @@ using Melteria.RequestsPortal.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using System;
-using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Modal;
 using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.SuspendExtensionModal;
@@ -10,7 +9,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Suspe
 /// <summary>
 /// Page model for suspending an extension; both ids reach the view as hidden fields.
 /// </summary>
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     /// <summary>
     /// SupportsGet is needed because the dialog is fetched by GET; unbound ids stay Guid.Empty.

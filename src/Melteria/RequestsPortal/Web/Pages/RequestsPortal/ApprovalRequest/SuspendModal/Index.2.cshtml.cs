@@ -13,11 +13,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Suspe
 /// this page model.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Suspend")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
-    [BindProperty(SupportsGet = true)]
-    public Guid ApprovalRequestId { get; set; }
-
     public void OnGet()
     {
         // ApprovalRequestId is already set via BindProperty from query string

@@ -2,7 +2,6 @@ using Melteria.RequestsPortal.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using System;
-using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Modal;
 using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.SuspendModal;
@@ -10,7 +9,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Suspe
 /// <summary>
 /// Page model for suspending a whole request; only the request id is carried.
 /// </summary>
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     /// <summary>
     /// Binds from the GET query string; a missing or malformed value leaves Guid.Empty.

@@ -13,14 +13,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Unsus
 /// action; it only carries both ids to the view.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.UnsuspendExtension")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
-    [BindProperty(SupportsGet = true)]
-    public Guid ApprovalRequestId { get; set; }
-
-    [BindProperty(SupportsGet = true)]
-    public Guid ExtensionId { get; set; }
-
     public void OnGet()
     {
         // ApprovalRequestId and ExtensionId are already set via BindProperty from query string

@@ -2,7 +2,6 @@ using Melteria.RequestsPortal.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using System;
-using Volo.Abp.AspNetCore.Mvc.UI.Bootstrap.TagHelpers.Modal;
 using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.UnsuspendExtensionModal;
@@ -10,7 +9,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Unsus
 /// <summary>
 /// Page model for resuming a suspended extension; both ids reach the view as hidden fields.
 /// </summary>
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     /// <summary>
     /// SupportsGet is required for binding on the GET that loads the dialog.

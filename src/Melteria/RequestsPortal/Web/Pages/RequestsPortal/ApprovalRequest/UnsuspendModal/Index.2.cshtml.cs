@@ -8,7 +8,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Unsus
 /// Needs the Unsuspend policy, which is separate from the policy for viewing approval requests.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Unsuspend")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }

@@ -3,8 +3,6 @@ using System.Text.Encodings.Web;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.RazorPages;
-using Melteria.RequestsPortal.Web.Clients;
-using IUserManagementApiClient = Melteria.RequestsPortal.Web.Clients.IUserManagementApiClient;
 using Microsoft.AspNetCore.Http;
 using System.ComponentModel.DataAnnotations;
 using Microsoft.Extensions.Localization;
@@ -16,14 +14,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Unsus
     /// Page model for the unsuspend dialog; the markup is rendered with no layout so it can be
     /// dropped into a modal, and the page requires a signed-in user.
     /// </summary>
-    [Authorize]
-    public class IndexModel : PageModel
+    public partial class IndexModel
     {
-        /// <summary>
-        /// Echoed into a hidden input; Guid.Empty when not supplied.
-        /// </summary>
-        [BindProperty]
-        public Guid ApprovalRequestId { get; set; }
 
         public IndexModel()
         {

@@ -8,7 +8,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ViewD
 /// Only carries the bound ApprovalRequestId for the view; no data is loaded on the server.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest")]
-public class IndexModel : RequestsPortalPageModel
+public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }

@@ -1,0 +1,8 @@
+namespace Melteria.Masterdata.Enums;
+
+public enum RequestTypeEnum
+{
+    Incident = 1,
+    ServiceRequest = 2,
+    ChangeRequest = 3
+}

@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Melteria.Masterdata.Web;
+
+public class MasterdataWebModule : AbpModule
+{
+}

@@ -1,0 +1,7 @@
+using Microsoft.EntityFrameworkCore;
+
+namespace Melteria.RequestsPortal.EntityFrameworkCore;
+
+public class RequestsPortalDbContext(DbContextOptions<RequestsPortalDbContext> options) : DbContext(options)
+{
+}

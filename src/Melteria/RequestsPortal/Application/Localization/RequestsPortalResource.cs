@@ -1,0 +1,5 @@
+namespace Melteria.RequestsPortal.Localization;
+
+public class RequestsPortalResource
+{
+}

@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Melteria.Shared.Web;
+
+public class sharedWebModule : AbpModule
+{
+}
