@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using Melteria.Masterdata.Enums;
 using Melteria.Masterdata.PagedResultToSelectTwo;
 using Volo.Abp.Application.Dtos;
@@ -42,13 +43,27 @@ public class AttachmentValueObjectDto
 
 public class CreateUpdateRequestDto
 {
+    [Required]
     public string Title { get; set; }
     public Priority? Priority { get; set; }
-    public string Description { get; set; }
+    public string? Description { get; set; }
+    [Required, Display(Name = "Request type")]
     public RequestTypeEnum? RequestType { get; set; }
+    [Required, Display(Name = "Branch")]
     public Guid? BranchId { get; set; }
     public Guid? RequesterId { get; set; }
     public Guid? RequestTypeHandlerId { get; set; }
     public Guid? HandlerId { get; set; }
     public Guid? FileId { get; set; }
+    public string? FileName { get; set; }
+}
+
+/// <summary>
+/// An entry of a request's log or one of its comments.
+/// </summary>
+public class RequestEntryDto
+{
+    public string? UserName { get; set; }
+    public DateTime Time { get; set; }
+    public string Text { get; set; }
 }
