@@ -51,5 +51,11 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal
                 Text = s.Text
             }).ToList();
         }
+
+        /// <summary>
+        /// The requests of the list, filtered by branch and requester when given.
+        /// </summary>
+        public async Task<IActionResult> OnGetListAsync(Guid? branchId, Guid? requesterId) =>
+            (await LazyServiceProvider.LazyGetRequiredService<IRequestAppService>().GetListAsync(branchId, requesterId)).ToJsonResult();
     }
 }

@@ -44,18 +44,19 @@ rp.post = function (url, data, $dialog, onSuccess) {
 };
 
 rp.clearErrors = function ($dialog) {
-    $dialog.find('[id$="Error"]').text('');
+    $dialog.find('[id$="Error"], [data-valmsg-for]').text('');
     $dialog.find('.rp-general-error').remove();
 };
 
-// Each error goes under the element "<key>Error" (the last part of a dotted key); the others on top.
+// Each error goes under the element "<key>Error" (the last part of a dotted key) or the validation
+// message of the key; the others on top.
 rp.showErrors = function ($dialog, errors) {
     $.each(errors || {}, function (key, value) {
         var messages = $.isArray(value) ? value : $.map((value && value.errors) || [], function (e) { return e.errorMessage; });
         if (!messages.length) {
             return;
         }
-        var $target = $dialog.find('#' + key.split('.').pop() + 'Error');
+        var $target = $dialog.find('#' + key.split('.').pop() + 'Error, [data-valmsg-for="' + key + '"]');
         if ($target.length) {
             $target.text(messages.join(' '));
         } else {

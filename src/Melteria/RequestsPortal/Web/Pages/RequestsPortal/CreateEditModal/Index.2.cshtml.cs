@@ -4,12 +4,14 @@ using Melteria.Masterdata.LocalUser;
 using Melteria.Masterdata.PagedResultToSelectTwo;
 using Melteria.Masterdata.RequestPortal;
 using Melteria.RequestsPortal.Requests;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Volo.Abp.Content;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.CreateEditModal;
 
@@ -135,4 +137,49 @@ public partial class IndexModel : RequestsPortalPageModel
             }
         }
     }
+
+    /// <summary>
+    /// Saves the dialog: checks the required fields, stores the posted file, then creates the request
+    /// (Id empty) or updates it.
+    /// </summary>
+    public async Task<IActionResult> OnPostAsync(IFormFile? file)
+    {
+        var handler = RequestDto.Handlers.FirstOrDefault();
+        createUpdateRequestDto = new CreateUpdateRequestDto
+        {
+            Title = RequestDto.Title,
+            Priority = RequestDto.Priority,
+            Description = RequestDto.Description,
+            RequestType = RequestDto.RequestType,
+            BranchId = Chosen(RequestDto.Branch.Id),
+            RequesterId = Chosen(RequestDto.Requester.Id),
+            RequestTypeHandlerId = Chosen(handler?.RequestId),
+            HandlerId = Chosen(handler?.HandlerId)
+        };
+        ModelState.Clear();
+        if (!TryValidateModel(createUpdateRequestDto, nameof(RequestDto)))
+        {
+            return ModelState.ToJsonResult();
+        }
+        if (file != null)
+        {
+            var stored = await UploadFileAsync(new RemoteStreamContent(file.OpenReadStream(), file.FileName, file.ContentType));
+            (createUpdateRequestDto.FileId, createUpdateRequestDto.FileName) = (stored.Id, stored.OriginalName);
+        }
+        var result = Id == default
+            ? await RequestAppService.CreateAsync(createUpdateRequestDto)
+            : await RequestAppService.UpdateAsync(Id, createUpdateRequestDto);
+        return result.ToJsonResult();
+    }
+
+    public async Task<IActionResult> OnPostDeleteAttachmentAsync(Guid fileId) =>
+        (await RequestAppService.DeleteAttachmentAsync(Id, fileId)).ToJsonResult();
+
+    /// <summary>
+    /// The handlers of a handler type, for the handler list that follows the chosen type.
+    /// </summary>
+    public async Task<IActionResult> OnGetHandlersAsync(Guid requestTypeId) => new JsonResult(
+        (await _requestTypeAppService.GetListAsync(new RequestTypeGetListDto())).Value.Items.FirstOrDefault(t => t.Id == requestTypeId)?.Handlers ?? new());
+
+    private static Guid? Chosen(Guid? id) => id == Guid.Empty ? null : id;
 }

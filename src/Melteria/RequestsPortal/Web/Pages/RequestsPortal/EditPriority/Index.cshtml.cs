@@ -62,5 +62,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.EditPriority
                 
             }
         }
+
+        public async Task<IActionResult> OnPostAsync() =>
+            (await RequestAppService.UpdatePriorityAsync(Id, RequestDto.Priority)).ToJsonResult();
     }
 }

@@ -108,5 +108,14 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.Esclation
                 }
             }
         }
+
+        /// <summary>
+        /// Escalates to the posted handler type (RequestDto.Handlers[0].RequestId) and handler.
+        /// </summary>
+        public async Task<IActionResult> OnPostAsync()
+        {
+            var handler = RequestDto.Handlers.FirstOrDefault();
+            return (await RequestAppService.EscalateAsync(Id, handler?.RequestId ?? Guid.Empty, handler?.HandlerId)).ToJsonResult();
+        }
     }
 }

@@ -64,5 +64,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.RatingComment
             }
 
         }
+
+        public async Task<IActionResult> OnPostAsync() =>
+            (await RequestAppService.RateAsync(Id, RequestDto.Rating, RequestDto.RatingComment)).ToJsonResult();
     }
 }

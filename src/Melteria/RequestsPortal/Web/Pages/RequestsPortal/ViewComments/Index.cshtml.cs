@@ -1,5 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
+using Melteria.RequestsPortal.Requests;
 using System;
+using System.Threading.Tasks;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ViewComments
 {
@@ -12,5 +14,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ViewComments
         public Guid RequestId { get; set; }
 
         public void OnGet() { }
+
+        public async Task<IActionResult> OnGetListAsync() =>
+            (await LazyServiceProvider.LazyGetRequiredService<IRequestAppService>().GetCommentsAsync(RequestId)).ToJsonResult();
     }
 }

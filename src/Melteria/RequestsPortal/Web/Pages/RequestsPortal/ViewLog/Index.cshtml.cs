@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using Melteria.RequestsPortal.Requests;
 using System;
 using System.Security.AccessControl;
+using System.Threading.Tasks;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ViewLog
 {
@@ -18,5 +19,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ViewLog
         public Guid Id { get; set; }
 
         public void OnGet() { }
+
+        public async Task<IActionResult> OnGetListAsync() =>
+            (await LazyServiceProvider.LazyGetRequiredService<IRequestAppService>().GetLogAsync(Id)).ToJsonResult();
     }
 }
