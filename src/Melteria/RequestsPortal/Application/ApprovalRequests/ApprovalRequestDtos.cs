@@ -1,3 +1,4 @@
+using AbpExt.FileManagement.Files;
 using Melteria.Masterdata.Enums;
 using Volo.Abp.Application.Dtos;
 
@@ -39,7 +40,7 @@ public class UpdateApprovalRequestDetailsDto
     public VisitType VisitType { get; set; }
     public Priority Priority { get; set; }
     public DateTime RequestDate { get; set; }
-    public string Notes { get; set; }
+    public string? Notes { get; set; }
     public List<ServiceSelectionDto> Services { get; set; } = new();
 }
 
@@ -53,10 +54,10 @@ public class CreateApprovalRequestDto : UpdateApprovalRequestDetailsDto
 public class UpdateApprovalRequestDto
 {
     public ApprovalRequestStatus Status { get; set; }
-    public string RejectionReason { get; set; }
+    public string? RejectionReason { get; set; }
     public DateTime? DecisionDate { get; set; }
     public DateTime? ExpirationDate { get; set; }
-    public string Notes { get; set; }
+    public string? Notes { get; set; }
 }
 
 public class ApprovalRequestDto : EntityDto<Guid>
@@ -80,4 +81,49 @@ public class ApprovalRequestDto : EntityDto<Guid>
     public DateTime? ExpirationDate { get; set; }
     public decimal? InsuranceValue { get; set; }
     public decimal? PatientValue { get; set; }
+}
+
+public enum ApprovalDocumentKind
+{
+    Supporting = 1,
+    Extension = 2,
+    Approval = 3,
+    Rejection = 4
+}
+
+/// <summary>
+/// What a status dialog posts: its reason, comment (or notes) and the stored files it carries.
+/// </summary>
+public class ApprovalActionDto
+{
+    public string? Reason { get; set; }
+    public string? Comment { get; set; }
+    public List<FilesDto> Documents { get; set; } = new();
+}
+
+public class ApproveApprovalRequestDto : ApprovalActionDto
+{
+    public DateTime? ExpirationDate { get; set; }
+    public decimal? InsuranceValue { get; set; }
+    public decimal? PatientValue { get; set; }
+}
+
+public class ApprovalDocumentDto
+{
+    public Guid FileId { get; set; }
+    public string FileName { get; set; }
+    public ApprovalDocumentKind Kind { get; set; }
+    public Guid? ExtensionId { get; set; }
+    public DateTime CreationTime { get; set; }
+}
+
+public class ApprovalAuditLogDto
+{
+    public Guid? ExtensionId { get; set; }
+    public string Action { get; set; }
+    public ApprovalRequestStatus? FromStatus { get; set; }
+    public ApprovalRequestStatus ToStatus { get; set; }
+    public string UserName { get; set; }
+    public DateTime CreationTime { get; set; }
+    public string? Comment { get; set; }
 }

@@ -1,3 +1,4 @@
+using AbpExt.FileManagement.Files;
 using Melteria.Shared.Common;
 using Volo.Abp.Application.Services;
 
@@ -8,4 +9,29 @@ public interface IApprovalRequestAppService : IApplicationService
     Task<ResultDto<ApprovalRequestDto>> GetAsync(Guid id);
 
     Task<ResultDto<ApprovalRequestDto>> UpdateAsync(Guid id, UpdateApprovalRequestDto input);
+
+    /// <summary>
+    /// All requests, or those of one referring physician.
+    /// </summary>
+    Task<ResultDto<List<ApprovalRequestDto>>> GetListAsync(Guid? referringPhysicianId);
+
+    Task<ResultDto<ApprovalRequestDto>> CreateAsync(CreateApprovalRequestDto input, List<FilesDto> supportingDocuments);
+
+    Task<ResultDto<ApprovalRequestDto>> UpdateDetailsAsync(Guid id, UpdateApprovalRequestDetailsDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> ApproveAsync(Guid id, ApproveApprovalRequestDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> RejectAsync(Guid id, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> SuspendAsync(Guid id, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> UnsuspendAsync(Guid id, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> CancelAsync(Guid id, ApprovalActionDto input);
+
+    Task<ResultDto<List<ApprovalAuditLogDto>>> GetAuditLogAsync(Guid id);
+
+    Task<ResultDto<List<ApprovalDocumentDto>>> GetDocumentsAsync(Guid id, ApprovalDocumentKind kind);
+
+    Task<ResultDto<ApprovalRequestDto>> AddDocumentsAsync(Guid id, ApprovalDocumentKind kind, List<FilesDto> files);
 }

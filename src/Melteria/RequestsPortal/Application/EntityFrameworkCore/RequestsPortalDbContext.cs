@@ -1,7 +1,11 @@
+using Melteria.RequestsPortal.ApprovalRequests;
 using Microsoft.EntityFrameworkCore;
 
 namespace Melteria.RequestsPortal.EntityFrameworkCore;
 
 public class RequestsPortalDbContext(DbContextOptions<RequestsPortalDbContext> options) : DbContext(options)
 {
+    public DbSet<ApprovalRequest> ApprovalRequests => Set<ApprovalRequest>();
+    public DbSet<ApprovalRequestDocument> ApprovalRequestDocuments => Set<ApprovalRequestDocument>();
+    public DbSet<ApprovalRequestAuditLog> ApprovalRequestAuditLogs => Set<ApprovalRequestAuditLog>();
 }

@@ -1,4 +1,6 @@
+using Melteria.RequestsPortal.ApprovalRequests;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest;
@@ -15,5 +17,14 @@ public class IndexModel : RequestsPortalPageModel
     {
         IsReferringPhysicianUser = CurrentUser.IsInRole("ReferringPhysician");
         return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The list that the page's table loads; a referring physician gets only his own requests.
+    /// </summary>
+    public async Task<JsonResult> OnGetListAsync([FromServices] IApprovalRequestAppService service)
+    {
+        await OnGetAsync();
+        return new JsonResult((await service.GetListAsync(IsReferringPhysicianUser ? CurrentUser.Id : null)).Value);
     }
 }

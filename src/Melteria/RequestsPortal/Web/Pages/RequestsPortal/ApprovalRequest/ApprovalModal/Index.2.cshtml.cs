@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using Microsoft.AspNetCore.Http;
 using Melteria.RequestsPortal.ApprovalRequests;
 using Melteria.RequestsPortal.Localization;
 using Melteria.Shared.Common;
@@ -10,7 +12,8 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ApprovalModal;
 
 /// <summary>
-/// Guarded by the Approve policy. The page model only exposes the request id to the modal view.
+/// Guarded by the Approve policy. Posts the approval with its documents (1 to 5, 10 MB each), expiry date,
+/// insurance and patient values and notes.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Approve")]
 public partial class IndexModel : RequestsPortalPageModel
@@ -18,8 +21,38 @@ public partial class IndexModel : RequestsPortalPageModel
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }
 
+    [BindProperty, MinLength(1, ErrorMessage = "ApprovalDocumentsRequired"), MaxLength(5, ErrorMessage = "AtMostFiveFiles")]
+    public List<IFormFile>? ApprovalDocuments { get; set; } = new();
+
+    [BindProperty]
+    public DateTime? ApprovalExpiryDate { get; set; }
+
+    [BindProperty, Range(0, 999999.99)]
+    public decimal? InsuranceValue { get; set; }
+
+    [BindProperty, Range(0, 999999.99)]
+    public decimal? PatientValue { get; set; }
+
+    [BindProperty, StringLength(1000)]
+    public string? ApprovalNotes { get; set; }
+
     public void OnGet()
     {
         // ApprovalRequestId is already set via BindProperty from query string
+    }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service)
+    {
+        if (ApprovalDocuments?.Any(f => f.Length > 10 << 20) == true)
+        {
+            ModelState.AddModelError(nameof(ApprovalDocuments), L["FileTooLarge"]);
+        }
+
+        return ApprovalDialog.PostAsync(this, UploadFileAsync, ApprovalDocuments, files => service.ApproveAsync(ApprovalRequestId,
+            new ApproveApprovalRequestDto
+            {
+                ExpirationDate = ApprovalExpiryDate, InsuranceValue = InsuranceValue, PatientValue = PatientValue,
+                Comment = ApprovalNotes, Documents = files
+            }));
     }
 }

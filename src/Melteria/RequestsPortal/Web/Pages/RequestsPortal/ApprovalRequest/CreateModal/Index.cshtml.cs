@@ -1,4 +1,5 @@
 using System;
+using Microsoft.AspNetCore.Http;
 using System.Threading.Tasks;
 using Melteria.RequestsPortal.ApprovalRequests;
 using Melteria.Shared.Common;
@@ -9,7 +10,8 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.CreateModal;
 
 /// <summary>
-/// Guarded by the Create policy. The injected service is unused here; creation happens elsewhere.
+/// Guarded by the Create policy. Creates the request with its supporting documents; a referring physician
+/// finds himself preset.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Create")]
 public class IndexModel : RequestsPortalPageModel
@@ -18,6 +20,9 @@ public class IndexModel : RequestsPortalPageModel
 
     [BindProperty]
     public CreateApprovalRequestDto ApprovalRequest { get; set; } = new CreateApprovalRequestDto();
+
+    [BindProperty]
+    public List<IFormFile>? SupportingDocuments { get; set; }
 
     public IndexModel(IApprovalRequestAppService approvalRequestAppService)
     {
@@ -28,6 +33,13 @@ public class IndexModel : RequestsPortalPageModel
     {
         // Uses server local time, not UTC, so the default date depends on the server time zone.
         ApprovalRequest.RequestDate = DateTime.Now;
+        if (CurrentUser.IsInRole("ReferringPhysician"))
+        {
+            ApprovalRequest.ReferringPhysicianId = CurrentUser.Id!.Value;
+        }
         return Task.CompletedTask;
     }
+
+    public Task<IActionResult> OnPostAsync() =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, SupportingDocuments, files => _approvalRequestAppService.CreateAsync(ApprovalRequest, files));
 }

@@ -75,4 +75,7 @@ public class IndexModel : RequestsPortalPageModel
 
         }
     }
+
+    public Task<IActionResult> OnPostAsync() =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, null, _ => _approvalRequestAppService.UpdateDetailsAsync(ApprovalRequestId, ApprovalRequest));
 }

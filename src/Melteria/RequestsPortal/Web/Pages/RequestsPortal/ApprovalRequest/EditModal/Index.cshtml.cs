@@ -79,9 +79,8 @@ public class IndexModel : PageModel
         var errors = new Dictionary<string, string[]>();
         foreach (var error in result.Errors)
         {
-            // Every error is added under the same "general" key, so a second error makes
-            // Dictionary.Add throw ArgumentException.
-            errors.Add("general", new[] { error.Message });
+            // Every error is added under the same "general" key, after the ones before it.
+            errors["general"] = [.. errors.GetValueOrDefault("general", []), error.Message];
         }
 
         return new JsonResult(new { success = false, errors = errors });

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.AspNetCore.Http;
 using Melteria.RequestsPortal.ApprovalRequests;
 using Melteria.RequestsPortal.Localization;
 using Melteria.Shared.Common;
@@ -10,14 +11,26 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.RejectModal;
 
 /// <summary>
-/// Guarded by the Reject policy. This page model does no rejecting itself; it only exposes the
-/// request id to the view.
+/// Guarded by the Reject policy. Posts the rejection with its reason, comment and optional documents.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Reject")]
 public partial class IndexModel : RequestsPortalPageModel
 {
+    [BindProperty]
+    public string Reason { get; set; }
+
+    [BindProperty]
+    public string Comment { get; set; }
+
+    [BindProperty]
+    public List<IFormFile>? RejectionDocuments { get; set; }
+
     public void OnGet()
     {
         // ApprovalRequestId is already set via BindProperty from query string
     }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service) =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, RejectionDocuments, files =>
+            service.RejectAsync(ApprovalRequestId, new ApprovalActionDto { Reason = Reason, Comment = Comment, Documents = files }));
 }

@@ -7,8 +7,8 @@ using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.RejectModal;
 
 /// <summary>
-/// Page model for the reject dialog; it only carries the request id, which the view writes into a
-/// hidden field for the page script to read.
+/// Page model for the reject dialog; the view writes the request id into a hidden field that the page
+/// script posts back with the reason and comment.
 /// </summary>
 public partial class IndexModel : RequestsPortalPageModel
 {

@@ -1,4 +1,5 @@
 using System;
+using Melteria.RequestsPortal.ApprovalRequests;
 using Melteria.RequestsPortal.Localization;
 using Melteria.Shared.Common;
 using Microsoft.AspNetCore.Authorization;
@@ -9,14 +10,19 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.SuspendModal;
 
 /// <summary>
-/// Guarded by the Suspend policy. The modal only carries the request id; no suspension happens in
-/// this page model.
+/// Guarded by the Suspend policy. Posts the suspension with its comment.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Suspend")]
 public partial class IndexModel : RequestsPortalPageModel
 {
+    [BindProperty]
+    public string Comment { get; set; }
+
     public void OnGet()
     {
         // ApprovalRequestId is already set via BindProperty from query string
     }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service) =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, null, _ => service.SuspendAsync(ApprovalRequestId, new ApprovalActionDto { Comment = Comment }));
 }

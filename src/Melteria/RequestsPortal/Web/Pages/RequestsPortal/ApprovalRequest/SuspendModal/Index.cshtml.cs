@@ -7,7 +7,7 @@ using Volo.Abp.AspNetCore.Mvc.UI.RazorPages;
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.SuspendModal;
 
 /// <summary>
-/// Page model for suspending a whole request; only the request id is carried.
+/// Page model for suspending a whole request by its id.
 /// </summary>
 public partial class IndexModel : RequestsPortalPageModel
 {

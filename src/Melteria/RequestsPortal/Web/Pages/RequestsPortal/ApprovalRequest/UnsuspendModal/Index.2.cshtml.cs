@@ -1,6 +1,8 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System;
+using Melteria.RequestsPortal.ApprovalRequests;
+using Microsoft.AspNetCore.Http;
 
 namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.UnsuspendModal;
 
@@ -13,8 +15,18 @@ public partial class IndexModel : RequestsPortalPageModel
     [BindProperty(SupportsGet = true)]
     public Guid ApprovalRequestId { get; set; }
 
+    [BindProperty]
+    public string Comment { get; set; }
+
+    [BindProperty]
+    public List<IFormFile>? SupportingDocuments { get; set; }
+
     public void OnGet()
     {
 
     }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service) =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, SupportingDocuments, files =>
+            service.UnsuspendAsync(ApprovalRequestId, new ApprovalActionDto { Comment = Comment, Documents = files }));
 }

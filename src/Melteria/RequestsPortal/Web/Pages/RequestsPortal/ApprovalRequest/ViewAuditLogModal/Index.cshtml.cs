@@ -22,7 +22,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.ViewA
         }
 
         /// <summary>
-        /// No server-side loading; timeline, empty and loading states are filled in client-side.
+        /// Renders the shell; timeline, empty and loading states are filled in client-side from the List handler.
         /// </summary>
         public void OnGet()
         {
