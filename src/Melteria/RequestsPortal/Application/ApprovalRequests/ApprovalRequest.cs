@@ -30,6 +30,17 @@ public class ApprovalRequest : IHasApprovalStatus
     public decimal? PatientValue { get; set; }
 }
 
+public class ApprovalRequestExtension : IHasApprovalStatus
+{
+    public Guid Id { get; set; }
+    public Guid ApprovalRequestId { get; set; }
+    public DateTime ExpirationDate { get; set; }
+    public string Reason { get; set; }
+    public ApprovalRequestStatus Status { get; set; }
+    public string RequestedBy { get; set; }
+    public DateTime CreationTime { get; set; }
+}
+
 public class ApprovalRequestDocument
 {
     public Guid Id { get; set; }

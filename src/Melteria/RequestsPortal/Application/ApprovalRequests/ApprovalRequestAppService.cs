@@ -14,6 +14,8 @@ namespace Melteria.RequestsPortal.ApprovalRequests;
 public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser currentUser, ILocalUserLookupAppService users,
     IInsuranceProviderAppService insuranceProviders, IServiceAppService services) : ApplicationService, IApprovalRequestAppService
 {
+    private const string NotFound = "The approval request was not found.";
+
     public async Task<ResultDto<List<ApprovalRequestDto>>> GetListAsync(Guid? referringPhysicianId)
     {
         var requests = await db.ApprovalRequests
@@ -25,7 +27,7 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
     public async Task<ResultDto<ApprovalRequestDto>> GetAsync(Guid id) =>
         await db.ApprovalRequests.FindAsync(id) is { } request
             ? ResultDto<ApprovalRequestDto>.Success((await MapAsync([request]))[0])
-            : ResultDto<ApprovalRequestDto>.Failure("The approval request was not found.");
+            : ResultDto<ApprovalRequestDto>.Failure(NotFound);
 
     public async Task<ResultDto<ApprovalRequestDto>> CreateAsync(CreateApprovalRequestDto input, List<FilesDto> supportingDocuments)
     {
@@ -37,12 +39,11 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
     }
 
     public Task<ResultDto<ApprovalRequestDto>> UpdateDetailsAsync(Guid id, UpdateApprovalRequestDetailsDto input) =>
-        ChangeAsync(id, "EditDetails", new(), x => Copy(input, x));
+        ChangeAsync(id, "EditDetails", null, new(), (x, _) => Copy(input, x));
 
     public Task<ResultDto<ApprovalRequestDto>> UpdateAsync(Guid id, UpdateApprovalRequestDto input) =>
-        ChangeAsync(id, "EditDecision", new(), x =>
+        ChangeAsync(id, "EditDecision", input.Status, new(), (x, _) =>
         {
-            x.Status = input.Status;
             x.RejectionReason = input.RejectionReason;
             x.DecisionDate = input.DecisionDate;
             x.ExpirationDate = input.ExpirationDate;
@@ -50,7 +51,7 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
         }, from => CanMove(from, input.Status) ? null : $"The status cannot change from {from} to {input.Status}.");
 
     public Task<ResultDto<ApprovalRequestDto>> ApproveAsync(Guid id, ApproveApprovalRequestDto input) =>
-        MoveAsync(id, "Approve", input, ApprovalDocumentKind.Approval, x =>
+        MoveAsync(id, "Approve", input, ApprovalDocumentKind.Approval, (x, _) =>
         {
             x.DecisionDate = DateTime.Now;
             x.ExpirationDate = input.ExpirationDate;
@@ -59,7 +60,7 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
         });
 
     public Task<ResultDto<ApprovalRequestDto>> RejectAsync(Guid id, ApprovalActionDto input) =>
-        MoveAsync(id, "Reject", input, ApprovalDocumentKind.Rejection, x => (x.DecisionDate, x.RejectionReason) = (DateTime.Now, input.Reason));
+        MoveAsync(id, "Reject", input, ApprovalDocumentKind.Rejection, (x, _) => (x.DecisionDate, x.RejectionReason) = (DateTime.Now, input.Reason));
 
     public Task<ResultDto<ApprovalRequestDto>> SuspendAsync(Guid id, ApprovalActionDto input) => MoveAsync(id, "Suspend", input);
 
@@ -85,42 +86,89 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
             }).ToListAsync());
 
     public Task<ResultDto<ApprovalRequestDto>> AddDocumentsAsync(Guid id, ApprovalDocumentKind kind, List<FilesDto> files) =>
-        ChangeAsync(id, "AddFiles", new() { Comment = string.Join(", ", files.Select(f => f.OriginalName)), Documents = files }, _ => { }, kind: kind);
+        ChangeAsync(id, "AddFiles", null, new() { Comment = string.Join(", ", files.Select(f => f.OriginalName)), Documents = files }, kind: kind);
 
-    private Task<ResultDto<ApprovalRequestDto>> MoveAsync(Guid id, string action, ApprovalActionDto input,
-        ApprovalDocumentKind kind = ApprovalDocumentKind.Supporting, Action<ApprovalRequest>? apply = null) =>
-        ChangeAsync(id, action, input, x =>
-        {
-            x.Status = Moves[action].To;
-            apply?.Invoke(x);
-        }, from => Refusal(action, from, "request"), kind);
-
-    /// <summary>
-    /// Loads the request, refuses the change when refuse answers a message for its status, else applies and records it.
-    /// </summary>
-    private async Task<ResultDto<ApprovalRequestDto>> ChangeAsync(Guid id, string action, ApprovalActionDto input, Action<ApprovalRequest> apply,
-        Func<ApprovalRequestStatus, string?>? refuse = null, ApprovalDocumentKind kind = ApprovalDocumentKind.Supporting)
+    public async Task<ResultDto<ApprovalRequestDto>> CreateExtensionAsync(Guid id, CreateApprovalExtensionDto input)
     {
         var request = await db.ApprovalRequests.FindAsync(id);
-        if (request == null)
+        if (request?.Status != ApprovalRequestStatus.Approved)
         {
-            return await GetAsync(id);
+            return ResultDto<ApprovalRequestDto>.Failure(request == null ? NotFound : "An extension can only be asked for on an approved request.");
         }
 
-        var from = request.Status;
+        var extension = new ApprovalRequestExtension
+        {
+            ApprovalRequestId = id, ExpirationDate = input.ExpirationDate, Reason = input.Reason, Status = ApprovalRequestStatus.Pending,
+            RequestedBy = UserName, CreationTime = DateTime.Now
+        };
+        db.ApprovalRequestExtensions.Add(extension);
+        Record(id, extension.Id, "RequestExtension", null, extension.Status, new() { Documents = input.Documents }, ApprovalDocumentKind.Extension);
+        await db.SaveChangesAsync();
+        return await GetAsync(id);
+    }
+
+    public async Task<ResultDto<List<ApprovalExtensionDto>>> GetExtensionsAsync(Guid id) =>
+        ResultDto<List<ApprovalExtensionDto>>.Success(await db.ApprovalRequestExtensions
+            .Where(x => x.ApprovalRequestId == id).OrderBy(x => x.CreationTime)
+            .Select(x => new ApprovalExtensionDto
+            {
+                Id = x.Id, ExpirationDate = x.ExpirationDate, Reason = x.Reason, Status = x.Status, RequestedBy = x.RequestedBy, CreationTime = x.CreationTime
+            }).ToListAsync());
+
+    public Task<ResultDto<ApprovalRequestDto>> ApproveExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input) =>
+        MoveAsync(id, "Approve", input, apply: (x, extension) => x.ExpirationDate = ((ApprovalRequestExtension)extension).ExpirationDate, extensionId: extensionId);
+
+    public Task<ResultDto<ApprovalRequestDto>> RejectExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input) =>
+        MoveAsync(id, "Reject", input, extensionId: extensionId);
+
+    public Task<ResultDto<ApprovalRequestDto>> CancelExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input) =>
+        MoveAsync(id, "Cancel", input, extensionId: extensionId);
+
+    public Task<ResultDto<ApprovalRequestDto>> SuspendExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input) =>
+        MoveAsync(id, "Suspend", input, extensionId: extensionId);
+
+    public Task<ResultDto<ApprovalRequestDto>> UnsuspendExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input) =>
+        MoveAsync(id, "Unsuspend", input, extensionId: extensionId);
+
+    private string UserName => currentUser.Name ?? currentUser.UserName;
+
+    /// <summary>
+    /// A status move of the request, or of one of its extensions when extensionId is given.
+    /// </summary>
+    private Task<ResultDto<ApprovalRequestDto>> MoveAsync(Guid id, string action, ApprovalActionDto input,
+        ApprovalDocumentKind kind = ApprovalDocumentKind.Supporting, Action<ApprovalRequest, IHasApprovalStatus>? apply = null, Guid? extensionId = null) =>
+        ChangeAsync(id, extensionId == null ? action : action + "Extension", Moves[action].To, input, apply, from =>
+            Moves[action].From.Contains(from) ? null
+                : $"{action} is not allowed while the {(extensionId == null ? "request" : "extension")} is {from.ToString().ToLower()}.", kind, extensionId);
+
+    /// <summary>
+    /// Loads the request (and the extension), refuses the change when refuse answers a message for the current status,
+    /// else moves the status to "to" (when given), applies the change and records it with its documents.
+    /// </summary>
+    private async Task<ResultDto<ApprovalRequestDto>> ChangeAsync(Guid id, string action, ApprovalRequestStatus? to, ApprovalActionDto input,
+        Action<ApprovalRequest, IHasApprovalStatus>? apply = null, Func<ApprovalRequestStatus, string?>? refuse = null,
+        ApprovalDocumentKind kind = ApprovalDocumentKind.Supporting, Guid? extensionId = null)
+    {
+        var request = await db.ApprovalRequests.FindAsync(id);
+        IHasApprovalStatus? subject = extensionId == null ? request
+            : await db.ApprovalRequestExtensions.FirstOrDefaultAsync(x => x.Id == extensionId && x.ApprovalRequestId == id);
+        if (request == null || subject == null)
+        {
+            return ResultDto<ApprovalRequestDto>.Failure(extensionId == null ? NotFound : "The extension was not found.");
+        }
+
+        var from = subject.Status;
         if (refuse?.Invoke(from) is { } message)
         {
             return ResultDto<ApprovalRequestDto>.Failure(message);
         }
 
-        apply(request);
-        Record(id, null, action, from, request.Status, input, kind);
+        subject.Status = to ?? from;
+        apply?.Invoke(request, subject);
+        Record(id, extensionId, action, from, subject.Status, input, kind);
         await db.SaveChangesAsync();
         return await GetAsync(id);
     }
-
-    private static string? Refusal(string action, ApprovalRequestStatus from, string subject) =>
-        Moves[action].From.Contains(from) ? null : $"{action} is not allowed while the {subject} is {from.ToString().ToLower()}.";
 
     /// <summary>
     /// Adds the audit entry of a change and the documents it brought.
@@ -132,7 +180,7 @@ public class ApprovalRequestAppService(RequestsPortalDbContext db, ICurrentUser 
         db.ApprovalRequestAuditLogs.Add(new ApprovalRequestAuditLog
         {
             ApprovalRequestId = id, ExtensionId = extensionId, Action = action, FromStatus = from, ToStatus = to,
-            UserName = currentUser.Name ?? currentUser.UserName, CreationTime = now,
+            UserName = UserName, CreationTime = now,
             Comment = string.Join(" - ", new[] { input.Reason, input.Comment }.Where(s => !string.IsNullOrWhiteSpace(s)))
         });
         db.ApprovalRequestDocuments.AddRange(input.Documents.Select(f => new ApprovalRequestDocument

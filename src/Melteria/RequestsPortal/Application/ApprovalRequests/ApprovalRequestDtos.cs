@@ -108,6 +108,20 @@ public class ApproveApprovalRequestDto : ApprovalActionDto
     public decimal? PatientValue { get; set; }
 }
 
+public class CreateApprovalExtensionDto : ApprovalActionDto
+{
+    public DateTime ExpirationDate { get; set; }
+}
+
+public class ApprovalExtensionDto : EntityDto<Guid>
+{
+    public DateTime ExpirationDate { get; set; }
+    public string Reason { get; set; }
+    public ApprovalRequestStatus Status { get; set; }
+    public string RequestedBy { get; set; }
+    public DateTime CreationTime { get; set; }
+}
+
 public class ApprovalDocumentDto
 {
     public Guid FileId { get; set; }

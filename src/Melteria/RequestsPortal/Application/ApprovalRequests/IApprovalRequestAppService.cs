@@ -34,4 +34,24 @@ public interface IApprovalRequestAppService : IApplicationService
     Task<ResultDto<List<ApprovalDocumentDto>>> GetDocumentsAsync(Guid id, ApprovalDocumentKind kind);
 
     Task<ResultDto<ApprovalRequestDto>> AddDocumentsAsync(Guid id, ApprovalDocumentKind kind, List<FilesDto> files);
+
+    /// <summary>
+    /// Asks for an extension of an approved request up to input's expiration date.
+    /// </summary>
+    Task<ResultDto<ApprovalRequestDto>> CreateExtensionAsync(Guid id, CreateApprovalExtensionDto input);
+
+    Task<ResultDto<List<ApprovalExtensionDto>>> GetExtensionsAsync(Guid id);
+
+    /// <summary>
+    /// Approves the extension and moves the request's expiration date to the extension's.
+    /// </summary>
+    Task<ResultDto<ApprovalRequestDto>> ApproveExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> RejectExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> CancelExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> SuspendExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input);
+
+    Task<ResultDto<ApprovalRequestDto>> UnsuspendExtensionAsync(Guid id, Guid extensionId, ApprovalActionDto input);
 }

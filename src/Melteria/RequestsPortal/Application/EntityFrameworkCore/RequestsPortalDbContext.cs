@@ -6,6 +6,7 @@ namespace Melteria.RequestsPortal.EntityFrameworkCore;
 public class RequestsPortalDbContext(DbContextOptions<RequestsPortalDbContext> options) : DbContext(options)
 {
     public DbSet<ApprovalRequest> ApprovalRequests => Set<ApprovalRequest>();
+    public DbSet<ApprovalRequestExtension> ApprovalRequestExtensions => Set<ApprovalRequestExtension>();
     public DbSet<ApprovalRequestDocument> ApprovalRequestDocuments => Set<ApprovalRequestDocument>();
     public DbSet<ApprovalRequestAuditLog> ApprovalRequestAuditLogs => Set<ApprovalRequestAuditLog>();
 }

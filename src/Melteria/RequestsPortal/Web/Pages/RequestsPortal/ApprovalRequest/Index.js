@@ -87,6 +87,25 @@ $(function () {
                 }).join(''));
             });
         },
+        ManageExtensionsModal: function ($dialog, url, query) {
+            var load = function () {
+                $.getJSON(url + '?handler=List&' + $.param(query), function (list) {
+                    $dialog.find('#extensionsEmpty').toggle(!list.extensions.length);
+                    $dialog.find('#extensionsBody').html($.map(list.extensions, function (x) {
+                        return '<tr><td>' + rp.formatDate(x.expirationDate) + '</td><td>' + esc(x.reason) + '</td><td>' + badge(x.status) + '</td><td>' +
+                            esc(x.requestedBy) + '<div class="small text-muted">' + rp.formatDate(x.creationTime) + '</div></td><td>' +
+                            $.map(list.actions[x.status], function (text, action) {
+                                return '<button type="button" class="btn btn-outline-primary btn-sm me-1 mb-1" data-action="' + action + '" data-extension="' +
+                                    x.id + '">' + esc(text) + '</button>';
+                            }).join('') + '</td></tr>';
+                    }).join(''));
+                });
+            };
+            load();
+            $dialog.on('click', '[data-action]', function () {
+                open($(this).data('action') + 'ExtensionModal', { ApprovalRequestId: query.ApprovalRequestId, ExtensionId: $(this).data('extension') }, load);
+            });
+        },
         ViewDocumentsModal: function ($dialog, url, query) {
             $.each(['supporting', 'extension', 'approval', 'rejection'], function (i, kind) {
                 var $tab = $dialog.find('#' + kind + 'Tab'), $input = $tab.find('input[type=file]'), $progress = $tab.find('[id$=UploadProgress]');

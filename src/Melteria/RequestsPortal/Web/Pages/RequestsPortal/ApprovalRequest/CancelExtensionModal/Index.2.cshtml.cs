@@ -1,4 +1,5 @@
 using System;
+using Melteria.RequestsPortal.ApprovalRequests;
 using Melteria.RequestsPortal.Localization;
 using Melteria.Shared.Common;
 using Microsoft.AspNetCore.Authorization;
@@ -20,8 +21,17 @@ public partial class IndexModel : RequestsPortalPageModel
     [BindProperty(SupportsGet = true)]
     public Guid ExtensionId { get; set; }
 
+    [BindProperty]
+    public string Reason { get; set; }
+
+    [BindProperty]
+    public string Comment { get; set; }
+
     public void OnGet()
     {
         // ApprovalRequestId and ExtensionId are already set via BindProperty from query string
     }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service) =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, null, _ => service.CancelExtensionAsync(ApprovalRequestId, ExtensionId, new ApprovalActionDto { Reason = Reason, Comment = Comment }));
 }

@@ -1,4 +1,5 @@
 using System;
+using Melteria.RequestsPortal.ApprovalRequests;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 
@@ -18,4 +19,14 @@ public class IndexModel : RequestsPortalPageModel
     {
         // ApprovalRequestId is already set via BindProperty from query string
     }
+
+    /// <summary>
+    /// The request's extensions, and per status the actions allowed with their texts.
+    /// </summary>
+    public async Task<JsonResult> OnGetListAsync([FromServices] IApprovalRequestAppService service) => new(new
+    {
+        extensions = (await service.GetExtensionsAsync(ApprovalRequestId)).Value,
+        actions = Enum.GetValues<ApprovalRequestStatus>().ToDictionary(s => (int)s,
+            s => ApprovalStatusRules.ActionsFrom(s).ToDictionary(a => a, a => L[a].Value))
+    });
 }

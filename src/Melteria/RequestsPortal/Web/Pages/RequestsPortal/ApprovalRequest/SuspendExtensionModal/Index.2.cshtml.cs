@@ -1,4 +1,5 @@
 using System;
+using Melteria.RequestsPortal.ApprovalRequests;
 using System.ComponentModel.DataAnnotations;
 using Melteria.RequestsPortal.Localization;
 using Melteria.Shared.Common;
@@ -15,8 +16,14 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Suspe
 [Authorize("RequestsPortal.ApprovalRequest.SuspendExtension")]
 public partial class IndexModel : RequestsPortalPageModel
 {
+    [BindProperty]
+    public string Comment { get; set; }
+
     public void OnGet()
     {
         // ApprovalRequestId and ExtensionId are already set via BindProperty from query string
     }
+
+    public Task<IActionResult> OnPostAsync([FromServices] IApprovalRequestAppService service) =>
+        ApprovalDialog.PostAsync(this, UploadFileAsync, null, _ => service.SuspendExtensionAsync(ApprovalRequestId, ExtensionId, new ApprovalActionDto { Comment = Comment }));
 }
