@@ -16,6 +16,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.ApprovalRequest.Appro
 /// insurance and patient values and notes.
 /// </summary>
 [Authorize("RequestsPortal.ApprovalRequest.Approve")]
+[RequestSizeLimit(51 << 20)]
 public partial class IndexModel : RequestsPortalPageModel
 {
     [BindProperty(SupportsGet = true)]
