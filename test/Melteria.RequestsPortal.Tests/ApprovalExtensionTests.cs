@@ -134,7 +134,7 @@ public class ApprovalExtensionTests(PortalFactory factory) : IClassFixture<Porta
         Assert.Equal("Unsuspend is not allowed while the extension is approved.", Error(await ActAsync(client, "Unsuspend", id, extension), "general"));
         Assert.Equal("The extension was not found.", Error(await ActAsync(client, "Suspend", pending, extension), "general"));
         Assert.Equal("The Reason field is required.", Error(await ActAsync(client, "Reject", id, extension, ""), "Reason"));
-        Assert.Equal("The ExpirationDate field is required.",
+        Assert.Equal("The Expiration date field is required.",
             Error(await PostAsync(client, "ExtensionModal", new() { ["Id"] = id, ["ExpirationDate"] = "", ["Reason"] = "x" }), "ExpirationDate"));
         Assert.Equal(2, await StatusAsync(client, id, extension));
         Assert.Single((await ListAsync(client, id)).GetProperty("extensions").EnumerateArray());

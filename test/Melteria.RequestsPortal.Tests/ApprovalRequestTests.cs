@@ -240,9 +240,11 @@ public class ApprovalRequestTests(PortalFactory factory) : IClassFixture<PortalF
         var approve = await PostAsync(client, "ApprovalModal", request);
         var tooMany = await PostAsync(client, "ApprovalModal", request, Enumerable.Range(0, 6).Select(i => File("ApprovalDocuments")).ToArray());
         var reject = await PostAsync(client, "RejectModal", request);
+        var unnamed = await PostAsync(client, "CreateModal", new() { ["ApprovalRequest.PatientName"] = "" });
 
         Assert.Equal("At least one approval document is required.", Error(approve, "ApprovalDocuments"));
-        Assert.Equal("The field InsuranceValue must be between 0 and 999999.99.", Error(approve, "InsuranceValue"));
+        Assert.Equal("The field Insurance value must be between 0 and 999999.99.", Error(approve, "InsuranceValue"));
+        Assert.Equal("The Patient name field is required.", Error(unnamed, "ApprovalRequest.PatientName"));
         Assert.Equal("At most 5 files can be attached.", Error(tooMany, "ApprovalDocuments"));
         Assert.Equal("The Reason field is required.", Error(reject, "Reason"));
         Assert.Equal("The Comment field is required.", Error(await PostAsync(client, "SuspendModal", request), "Comment"));

@@ -38,11 +38,12 @@ public class RequestsPortalWebModule : AbpModule
     public override void PreConfigureServices(ServiceConfigurationContext context)
     {
         // PreConfigure runs before the MVC data annotation options are built, so validation and
-        // display attributes in this assembly localize from RequestsPortalResource.
+        // display attributes in these assemblies localize from RequestsPortalResource.
         PreConfigure<AbpMvcDataAnnotationsLocalizationOptions>(options =>
         {
             options.AddAssemblyResource(
                 typeof(RequestsPortalResource),
+                typeof(RequestsPortalApplicationContractsModule).Assembly,
                 typeof(RequestsPortalWebModule).Assembly
             );
         });
