@@ -14,6 +14,11 @@
         handler: 'RequestDto.Handlers[0].HandlerId'
     };
 
+    // The select-two selects become select2 controls when the dialog is shown, their lists drawn inside it.
+    $dialog.find('#createModal').on('shown.bs.modal', function () {
+        $dialog.find('select.select-two').select2({ dropdownParent: $(this), width: '100%' });
+    });
+
     $dialog.find('#save').on('click', function () {
         var data = new FormData();
         $.each(names, function (id, name) {
