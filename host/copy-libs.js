@@ -19,6 +19,7 @@ const map = {
     'bootstrap-daterangepicker/daterangepicker.js': 'bootstrap-daterangepicker/',
     'bootstrap-daterangepicker/daterangepicker.css': 'bootstrap-daterangepicker/',
     '@fortawesome/fontawesome-free/css/all.min.css': '@fortawesome/fontawesome-free/css/',
+    '@fortawesome/fontawesome-free/css/v4-shims.min.css': '@fortawesome/fontawesome-free/css/',
     '@fortawesome/fontawesome-free/webfonts': '@fortawesome/fontawesome-free/webfonts'
 };
 

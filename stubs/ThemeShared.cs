@@ -22,7 +22,8 @@ public class AbpAspNetCoreMvcUiThemeSharedModule : AbpModule
                 "/libs/bootstrap/css/bootstrap.min.css",
                 "/libs/datatables.net-bs5/css/dataTables.bootstrap5.min.css",
                 "/libs/select2/css/select2.min.css",
-                "/libs/@fortawesome/fontawesome-free/css/all.min.css"));
+                "/libs/@fortawesome/fontawesome-free/css/all.min.css",
+                "/libs/@fortawesome/fontawesome-free/css/v4-shims.min.css"));
             options.ScriptBundles.Configure(StandardBundles.Scripts.Global, bundle => bundle.AddFiles(
                 "/libs/jquery/jquery.min.js",
                 "/libs/bootstrap/js/bootstrap.bundle.min.js",
