@@ -149,6 +149,7 @@ public class RequestTests(PortalFactory factory) : IClassFixture<PortalFactory>
         var (client, request) = await CreateAsync();
         await PostAsync(client, "/RequestsPortal/EditPriority", new() { ["Id"] = Id(request), ["RequestDto.Priority"] = "1" });
         await PostAsync(client, "/RequestsPortal/RatingComment", new() { ["Id"] = Id(request), ["RequestDto.Rating"] = "5", ["RequestDto.RatingComment"] = "Great" });
+        await PostAsync(client, "/RequestsPortal/RatingComment", new() { ["Id"] = Id(request), ["RequestDto.Rating"] = "4", ["RequestDto.RatingComment"] = "Great" });
 
         var comment = Assert.Single((await GetAsync(client, "/RequestsPortal/ViewComments?handler=List&RequestId=" + Id(request)))["data"]!.AsArray());
 

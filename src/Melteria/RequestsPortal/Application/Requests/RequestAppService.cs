@@ -58,8 +58,9 @@ public class RequestAppService(
     public Task<ResultDto<RequestDto>> RateAsync(Guid id, int? rating, string? comment) =>
         ChangeAsync(id, "Rated", r =>
         {
+            var storedComment = r.RatingComment;
             (r.Rating, r.RatingComment) = (rating, comment);
-            if (!string.IsNullOrWhiteSpace(comment))
+            if (!string.IsNullOrWhiteSpace(comment) && comment != storedComment)
             {
                 r.Entries.Add(Entry(comment, true));
             }
