@@ -1,3 +1,8 @@
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+using Volo.Abp.UI.Navigation;
+
 namespace Melteria.RequestsPortal.Tests;
 
 public class MenuTests(PortalFactory factory) : IClassFixture<PortalFactory>
@@ -15,6 +20,27 @@ public class MenuTests(PortalFactory factory) : IClassFixture<PortalFactory>
         Assert.Equal(requests || approvalRequests, page.Contains("fas fa-clipboard-list"));
         Assert.Equal(requests, page.Contains("href=\"/RequestsPortal\""));
         Assert.Equal(approvalRequests, page.Contains("href=\"/RequestsPortal/ApprovalRequest\""));
+    }
+
+    [Fact]
+    public async Task Menu_keeps_the_entries_of_modules_configured_before()
+    {
+        var client = factory.WithWebHostBuilder(builder => builder.ConfigureTestServices(services => services.Insert(0,
+            ServiceDescriptor.Singleton<IConfigureOptions<AbpNavigationOptions>>(new ConfigureOptions<AbpNavigationOptions>(
+                options => options.MenuContributors.Add(new EarlierMenuContributor())))))).CreateClient();
+
+        var page = await client.GetStringAsync("/Account/Login");
+
+        Assert.Contains("href=\"/Masterdata\"", page);
+    }
+
+    private class EarlierMenuContributor : IMenuContributor
+    {
+        public Task ConfigureMenuAsync(MenuConfigurationContext context)
+        {
+            context.Menu.AddItem(new ApplicationMenuItem("Masterdata", "Masterdata", "/Masterdata"));
+            return Task.CompletedTask;
+        }
     }
 
     [Fact]

@@ -63,11 +63,11 @@ public class RequestsPortalWebModule : AbpModule
                options.MenuContributors.Add(new RequestsPortalMenuContributor());
            });
 
-        // This later block runs after the one above and clears every contributor added so far, so
-        // only this module's menu contributor stays registered and the menu is built from it once.
+        // This later block runs after the one above and removes this module's contributors added so far,
+        // so it stays registered once and the menu is built from it once; other modules' contributors stay.
         Configure<AbpNavigationOptions>(options =>
         {
-            options.MenuContributors.Clear();
+            options.MenuContributors.RemoveAll(contributor => contributor is RequestsPortalMenuContributor);
             options.MenuContributors.Add(new RequestsPortalMenuContributor());
         });
 
