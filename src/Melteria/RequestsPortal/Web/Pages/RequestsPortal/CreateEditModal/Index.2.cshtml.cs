@@ -108,7 +108,6 @@ public partial class IndexModel : RequestsPortalPageModel
 
 
 			RequestTypeHandlers = result2.Value.Items
-     .Where(c => c.Id != RequestDto.Handlers?.FirstOrDefault()?.RequestId)
      .Select(s => new SelectListItem
      {
          Text = s.Name,
