@@ -41,11 +41,11 @@ public class IndexModel : RequestsPortalPageModel
         _approvalRequestAppService = approvalRequestAppService;
     }
 
-    public async Task OnGetAsync()
+    public async Task<IActionResult> OnGetAsync()
     {
         var result = await _approvalRequestAppService.GetAsync(ApprovalRequestId);
-        // On failure nothing is filled in, and the page renders with empty defaults and no error
-        // shown.
+        // Only a found request fills the form; a failed lookup answers 400 with the service errors
+        // instead of an empty form.
         if (result.IsSuccess)
         {
             var existing = result.Value!;
@@ -74,6 +74,7 @@ public class IndexModel : RequestsPortalPageModel
 
 
         }
+        return result.IsSuccess ? Page() : BadRequest((object?)result.Errors);
     }
 
     public Task<IActionResult> OnPostAsync() =>
