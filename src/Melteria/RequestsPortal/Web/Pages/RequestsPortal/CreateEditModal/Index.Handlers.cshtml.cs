@@ -79,9 +79,9 @@ public partial class IndexModel : RequestsPortalPageModel
         })
         .ToList();
 
-        var result2 = await _requestTypeAppService.GetListAsync(new RequestTypeGetListDto());
+        var requestTypes = await _requestTypeAppService.GetListAsync(new RequestTypeGetListDto());
 
-        RequestTypeHandlers = result2.Value.Items
+        RequestTypeHandlers = requestTypes.Value.Items
             .Select(x=>new SelectListItem
             {
                Text=x.Name, 
@@ -107,7 +107,7 @@ public partial class IndexModel : RequestsPortalPageModel
                 .ToList();
 
 
-			RequestTypeHandlers = result2.Value.Items
+			RequestTypeHandlers = requestTypes.Value.Items
      .Select(s => new SelectListItem
      {
          Text = s.Name,

@@ -57,8 +57,8 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.Esclation
         {
             // The three lookups run one after another, and each ResultDto's Value is used
             // directly, so the lists are built from whatever each service returns.
-            ResultDto<List<SelectTwoDto<Guid>>> resultBraches = await BranchAppService.GetBranchesSelectTwoListAsync();
-            var BranchesData = resultBraches.Value;
+            ResultDto<List<SelectTwoDto<Guid>>> resultBranches = await BranchAppService.GetBranchesSelectTwoListAsync();
+            var BranchesData = resultBranches.Value;
             BranchesList = BranchesData.Select(x => new SelectListItem(x.Text, x.Id.ToString())).ToList();
 
             ResultDto<List<SelectTwoDto<Guid>>> resultRequester = await LocalUserLookupAppService.GetLocalUsersSelectTwoListAsync();
@@ -67,10 +67,10 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.Esclation
 
             // A default RequestTypeGetListDto is sent, so the handler-type choices are limited to
             // the single page that its paging defaults return.
-            ResultDto<PagedResultDto<Masterdata.RequestPortal.RequestTypeDto>> request_type = await _requestTypeAppService.GetListAsync(
+            ResultDto<PagedResultDto<Masterdata.RequestPortal.RequestTypeDto>> requestTypes = await _requestTypeAppService.GetListAsync(
                     new Masterdata.RequestPortal.RequestTypeGetListDto());
 
-            RequestTypeHandlers = request_type.Value.Items.Select(x => new SelectListItem(x.Name, x.Id.ToString())).ToList();
+            RequestTypeHandlers = requestTypes.Value.Items.Select(x => new SelectListItem(x.Name, x.Id.ToString())).ToList();
 
             // Id is bound from the query on GET, so an absent or unparsable id leaves it at
             // Guid.Empty and the page shows the drop-downs with nothing preselected.
@@ -86,7 +86,7 @@ namespace Melteria.RequestsPortal.Web.Pages.RequestsPortal.Esclation
                     Selected = s.Id == RequestDto?.Requester.Id
                 }).ToList();
 
-                RequestTypeHandlers = request_type.Value.Items.Where(c => !(c.Id == RequestDto.Handlers?.FirstOrDefault()?.RequestId)
+                RequestTypeHandlers = requestTypes.Value.Items.Where(c => !(c.Id == RequestDto.Handlers?.FirstOrDefault()?.RequestId)
                 ).Select(s => new SelectListItem(s.Name, s.Id.ToString())
                 {
                     Selected = s.Id == RequestDto?.Handlers?.FirstOrDefault()?.RequestId
