@@ -74,7 +74,7 @@ public class IndexModel : RequestsPortalPageModel
 
 
         }
-        return result.IsSuccess ? Page() : BadRequest((object?)result.Errors);
+        return result.IsSuccess ? Page() : BadRequest(result.Errors);
     }
 
     public Task<IActionResult> OnPostAsync() =>

@@ -45,7 +45,7 @@ public class IndexModel : PageModel
             // A failed lookup returns 400 with the service errors instead of rendering an empty
             // form.
             if (!result.IsSuccess)
-                return BadRequest((object?)result.Errors);
+                return BadRequest(result.Errors);
 
             var approvalRequest = result.Value!;
             ApprovalRequest = new UpdateApprovalRequestDto
