@@ -1,9 +1,7 @@
 using System.Threading.Tasks;
 using Melteria.RequestsPortal.Localization;
 using Volo.Abp.UI.Navigation;
-using Volo.Abp.Features;
 using Microsoft.Extensions.Localization;
-using Microsoft.Extensions.DependencyInjection;
 
 
 namespace Melteria.RequestsPortal.Web.Menus;
@@ -24,9 +22,6 @@ public class RequestsPortalMenuContributor : IMenuContributor
     {
         // The parent has no url or permission, so its visibility depends on its children.
         var requestsPortalMenu = new ApplicationMenuItem(RequestsPortalMenus.Prefix, l["RequestsPortal"], icon: "fas fa-clipboard-list", order: 1000);
-
-        // featureChecker is resolved but not used by any item below.
-        var featureChecker = context.ServiceProvider.GetRequiredService<IFeatureChecker>();
 
         // The Requests entry requires the RequestPortal permission, spelled differently from the
         // ApprovalRequest permission.
