@@ -26,7 +26,7 @@ public abstract class RequestsPortalPageModel : AbpPageModel
     protected async Task<FilesDto> UploadFileAsync(IRemoteStreamContent file)
     {
         var result = await FilesAppService.UploadAsync(file);
-        var fileResult = await FilesAppService.CreateAsync(new CreateUpdateFilesDto
+        return await FilesAppService.CreateAsync(new CreateUpdateFilesDto
         {
             FilePath = result.FileName,
             OriginalName = result.OriginalName,
@@ -34,6 +34,5 @@ public abstract class RequestsPortalPageModel : AbpPageModel
             Code = string.Empty,
             Description = string.Empty
         });
-        return fileResult;
     }
 }
